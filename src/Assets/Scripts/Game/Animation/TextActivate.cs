@@ -1,0 +1,56 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TextActivate : MonoBehaviour
+{
+    public SetBGColor controls;
+    public Vector2 coords;
+    public List<Vector2> otherCoords;
+
+    bool active;
+    public bool finished;
+
+    TextMesh text;
+
+    private float textFadeSpeed = 1;
+
+    void Start()
+    {
+        text = GetComponent<TextMesh>();
+        text.color = new Color(text.color.r, text.color.g, text.color.b, 0);
+    }
+
+    void Update()
+    {
+        if (!active && controls.allowCheck)
+        {
+            if (controls.lord.pos == coords || otherCoords.Contains(controls.lord.pos))
+            {
+                StartCoroutine(Activate());
+            }
+        }
+    }
+
+    IEnumerator Activate()
+    {
+        active = true;
+        Color newTextCol = text.color;
+        float elapsedTime = 0f;
+        int currentAlpha = 0;
+        int newAlpha = 1;
+        while (elapsedTime < textFadeSpeed)
+        {
+            newTextCol.a = Mathf.Lerp(currentAlpha, newAlpha, elapsedTime / textFadeSpeed);
+            text.color = newTextCol;
+            elapsedTime += Time.deltaTime;
+            yield return null;
+            if(elapsedTime >= textFadeSpeed)
+            {
+                newTextCol.a = newAlpha;
+                text.color = newTextCol;
+            }
+        }
+        finished = true;
+    }
+}
