@@ -13,7 +13,7 @@ public class Unlock_MainMenu : MonoBehaviour {
 		versionNum = PlayerPrefs.GetFloat("VersionNumber");
 
 		if (PlayerPrefs.HasKey("CreditsDone")) 
-		{ PlayerPrefs.DeleteKey("CreditsDone"); }
+		{ PlayerPrefs.DeleteKey("CreditsDone"); StartCoroutine(RunAnim()); }
 	}
 
 	private IEnumerator RunAnim()

@@ -210,7 +210,7 @@ public class TileMotor_5 : MonoBehaviour {
 
                 if (state == State.Ghost)
                 {
-                    if (lord.TileLife[coords][0] > 0 && (lord.gameState == Timelord.GameState.Setup || lord.gameState == Timelord.GameState.Start))
+                    if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Play)
                     {
                         allow = false;
                         IncreaseKill();
@@ -342,7 +342,7 @@ public class TileMotor_5 : MonoBehaviour {
 		}
 
         // When increasing ghost, this animates the scaling up of the kill block
-        if (mode == Mode.IncreaseKill && (lord.gameState == Timelord.GameState.Setup || lord.gameState == Timelord.GameState.Start))
+        if (mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Play)
         {
             float elapsedTime = 0;
             Vector3 currentScale = killObj.transform.localScale;            

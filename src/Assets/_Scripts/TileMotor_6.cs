@@ -144,7 +144,7 @@ public enum State{Nothing, Block, Ghost}
 		
 			if(state == State.Ghost)
 			{
-				if(lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Normal)
+				if(lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Play)
 				{
 					allow = false;
 					IncreaseKill();
@@ -424,7 +424,7 @@ if(loaded)
 			}
 		}
 		
-		if(mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Normal)
+		if(mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Play)
 		{
 			float elapsedTime = 0f;
 			

@@ -702,7 +702,7 @@ public class PlayerMotor : MonoBehaviour
     {
         if (allowToggleWorld)
         {
-            if (!viewMoving && lord.gameState == Timelord.GameState.Normal)
+            if (!viewMoving && lord.gameState == Timelord.GameState.Play)
             {
                 lord.ToggleWorld(viewState);
                 viewMoving = true;

@@ -96,7 +96,7 @@ public class TileMotor_12 : MonoBehaviour {
 				}
 
 				if (state == State.Ghost) {
-					if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Normal) {
+					if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Play) {
 						allow = false;
 						IncreaseKill();
 					}
@@ -200,7 +200,7 @@ public class TileMotor_12 : MonoBehaviour {
 			}
 		}
 
-		if (mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Normal) {
+		if (mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Play) {
 
 			float elapsedTime = 0f;
 			
@@ -325,7 +325,7 @@ public class TileMotor_12 : MonoBehaviour {
 		else {
 			killObjRenderer.material.color = lord.levelCol;
 			if (type == 2) {
-				if (PlayerPrefs.GetString("Mod_Movement") != "Robotic") {
+				if (PlayerPrefs.GetString("Mod_ThemePack") != "Robotic") {
 					killObjRenderer.material.color = new Color(lord.levelCol.r / 2.5f, lord.levelCol.g / 2.5f, lord.levelCol.b / 2.5f);
 				}
 			}

@@ -100,7 +100,7 @@ public class TileMotor_8 : MonoBehaviour
 					}
 				}
 				if (state == State.Ghost){
-					if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Recording){
+					if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Play){
 						allow = false;
 						IncreaseKill();
 					}
@@ -140,7 +140,7 @@ public class TileMotor_8 : MonoBehaviour
 			}
 		}
 		if (mode == Mode.IncreaseKill){
-			if (lord.gameState == Timelord.GameState.Recording){
+			if (lord.gameState == Timelord.GameState.Play){
 				float elapsedTime = 0;
 				Vector3 currentScale = killObj.transform.localScale;
 				Vector3 newScale = new Vector3(newIncreaseScale,newIncreaseScale,newIncreaseScale);
