@@ -52,19 +52,19 @@ namespace Host
             return master.Add<SoundGen>(s => { s.sourcePrefab = source; s.link = link; s.lord = lord; });
         }
 
-        // The Loader prefab: the left and right scalers (Loader_AutoSet keeps them at the screen's sides), their
-        // coloured backs, and the loading text with its percent.
+        // The Loader prefab: the left and right scalers (Loader_AutoSet keeps them at the screen's sides and as wide
+        // as it; Loader_Motor opens and closes the quads within), their coloured backs, and the loading text with its percent.
         public static GameObject Loader()
         {
             var loader = Prefab(Obj("Loader"));
             var left = Obj("Left", loader, -300, 0, 1);
-            var scalerLeft = Quad("Scaler_Left", left).transform;
+            var scalerLeft = Quad("Scaler_Left", Obj("Scaler", left)).transform;
             var behindLeft = Quad("Behind_Left", left, 0, 0, 1).transform;
-            left.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Left; a.scaler_pos = scalerLeft; });
+            left.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Left; a.scaler_pos = scalerLeft.parent; });
             var right = Obj("Right", loader, 300, 0, 1);
-            var scalerRight = Quad("Scaler_Right", right).transform;
+            var scalerRight = Quad("Scaler_Right", Obj("Scaler", right)).transform;
             var behindRight = Quad("Behind_Right", right, 0, 0, 1).transform;
-            right.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Right; a.scaler_pos = scalerRight; });
+            right.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Right; a.scaler_pos = scalerRight.parent; });
             var text = Text("LoadingText", loader, "LOADING", -280, -150);
             text.gameObject.Add<Loader_AutoSet>(a => a.scaleSide = Loader_AutoSet.ScalerSide.Text);
             var percent = Text("LoadingPercent", text.gameObject, "0", 0, -20);

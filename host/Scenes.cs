@@ -13,6 +13,9 @@ namespace Host
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["MainLoad"] = MainLoadScene.Build,
+            ["FirstTimeLoad"] = MainMenuScene.Build,
+            ["MainMenu"] = MainMenuScene.Build,
+            ["iOSHapticFeedbackExampleScene"] = () => { },
         };
 
         public static void Build(string name)

@@ -30,19 +30,21 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         [NonSerialized] bool playing;
-        [NonSerialized] float startedAt;
+        [NonSerialized] float startedAt, from;
 
+        // Plays from the time set before it (SoundGen sets the start time first), else from the start.
         public void Play()
         {
             playing = true;
-            startedAt = Engine.Now;
+            startedAt = Engine.Now - from / Mathf.Max(Mathf.Abs(pitch), 0.0001f);
+            from = 0f;
             Engine.Print("sound: " + (clip ? clip.name : "(none)"));
         }
         public void Stop() => playing = false;
         public float time
         {
-            get => playing ? (Engine.Now - startedAt) * Mathf.Abs(pitch) : 0f;
-            set => startedAt = Engine.Now - value / Mathf.Max(Mathf.Abs(pitch), 0.0001f);
+            get => playing ? (Engine.Now - startedAt) * Mathf.Abs(pitch) : from;
+            set { if (playing) startedAt = Engine.Now - value / Mathf.Max(Mathf.Abs(pitch), 0.0001f); else from = value; }
         }
         public bool isPlaying => playing && clip && (loop || time < clip.length);
     }
