@@ -16,6 +16,7 @@ namespace Host
             ["FirstTimeLoad"] = MainMenuScene.Build,
             ["MainMenu"] = MainMenuScene.Build,
             ["iOSHapticFeedbackExampleScene"] = () => { },
+            ["GameScene"] = GameScene.Build,
         };
 
         public static void Build(string name)
