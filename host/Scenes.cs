@@ -13,6 +13,8 @@ namespace Host
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["MainLoad"] = MainLoadScene.Build,
+            ["EditorMenu"] = EditorScenes.Menu,
+            ["LevelEditor"] = EditorScenes.Editor,
         };
 
         public static void Build(string name)

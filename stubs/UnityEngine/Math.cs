@@ -286,7 +286,8 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
+        // + 0f makes a rounded -0 a 0: Unity's runtime prints -0 as "0", and the editor writes rounded coordinates as text.
+        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven) + 0f;
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);

@@ -127,7 +127,8 @@ namespace UnityEngine
         }
     }
 
-    // OnGUI: a button returns true once when the host's `gui LABEL` pressed it; the labels of each frame are kept.
+    // OnGUI: a button returns true once when the host's `gui LABEL` pressed it, or when the left button is released
+    // over its rect (GUI rects count y from the top); the labels of each frame are kept.
     public static class GUI
     {
         internal static string pressed;
@@ -141,6 +142,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text)
         {
             drawing.Add("button: " + text);
+            if (Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) return true;
             if (pressed == null || pressed != text) return false;
             pressed = null;
             return true;
