@@ -27,8 +27,8 @@ namespace Host
             // The camera: orthographic, size 50 (the edges at 50.22 x the aspect), its HUD 10 units in front (local z).
             var cam = Cam("Main Camera", orthographic: true, size: 50);
             cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-            var left = Obj("<Edge_Left>", cam.gameObject, -89, 0, 10);
-            var right = Obj("<Edge_Right>", cam.gameObject, 89, 0, 10);
+            var left = Obj("Edge_Left", cam.gameObject, -89, 0, 10);
+            var right = Obj("Edge_Right", cam.gameObject, 89, 0, 10);
             cam.gameObject.Add<Editor_RotateCalc>(r => { r.leftTransf = left.transform; r.rightTransf = right.transform; });
 
             var scroller = Quad("<Scroller>", left, 16, -28);
@@ -52,8 +52,7 @@ namespace Host
             overlay.Box(180, 100, 0.2f);
             overlay.Inactive();
 
-            var board = Obj("<Backboard>", (GameObject)null, 0, -55);
-            board.Box(600, 1, 600);
+            Obj("<Backboard>", (GameObject)null, 0, -55).Box(600, 1, 600);
 
             var tile = Prefab(Quad("EditorTile", null).gameObject);
             tile.Add<Editor_TileAnim>();
