@@ -17,6 +17,8 @@ namespace Host
             ["MainMenu"] = MainMenuScene.Build,
             ["iOSHapticFeedbackExampleScene"] = () => { },
             ["GameScene"] = GameScene.Build,
+            ["EditorMenu"] = EditorScenes.Menu,
+            ["LevelEditor"] = EditorScenes.Editor,
         };
 
         public static void Build(string name)
