@@ -58,13 +58,13 @@ namespace Host
         {
             var loader = Prefab(Obj("Loader"));
             var left = Obj("Left", loader, -300, 0, 1);
-            var scalerLeft = Quad("Scaler_Left", left).transform;
+            var scalerLeft = Quad("Scaler_Left", Obj("Pos_Left", left)).transform;
             var behindLeft = Quad("Behind_Left", left, 0, 0, 1).transform;
-            left.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Left; a.scaler_pos = scalerLeft; });
+            left.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Left; a.scaler_pos = scalerLeft.parent; });
             var right = Obj("Right", loader, 300, 0, 1);
-            var scalerRight = Quad("Scaler_Right", right).transform;
+            var scalerRight = Quad("Scaler_Right", Obj("Pos_Right", right)).transform;
             var behindRight = Quad("Behind_Right", right, 0, 0, 1).transform;
-            right.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Right; a.scaler_pos = scalerRight; });
+            right.Add<Loader_AutoSet>(a => { a.scaleSide = Loader_AutoSet.ScalerSide.Right; a.scaler_pos = scalerRight.parent; });
             var text = Text("LoadingText", loader, "LOADING", -280, -150);
             text.gameObject.Add<Loader_AutoSet>(a => a.scaleSide = Loader_AutoSet.ScalerSide.Text);
             var percent = Text("LoadingPercent", text.gameObject, "0", 0, -20);
