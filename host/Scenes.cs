@@ -19,6 +19,7 @@ namespace Host
             ["GameScene"] = GameScene.Build,
             ["EditorMenu"] = EditorScenes.Menu,
             ["LevelEditor"] = EditorScenes.Editor,
+            ["WorldSelect"] = WorldSelectScene.Build,
         };
 
         public static void Build(string name)
