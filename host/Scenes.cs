@@ -13,6 +13,7 @@ namespace Host
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             ["MainLoad"] = MainLoadScene.Build,
+            ["LevelSelect"] = LevelSelectScene.Build,
         };
 
         public static void Build(string name)

@@ -21,11 +21,15 @@ public class Unlock_LevelSelect : MonoBehaviour {
 
 	void Start () 
 	{
+		LevelSelectMotor motor = GetComponent<LevelSelectMotor>();
+		Dictionary<string,Vector2>[] packs = { motor.CamPos_MainGame_Pack1, motor.CamPos_MainGame_Pack2, motor.CamPos_MainGame_Pack3, motor.CamPos_MainGame_Pack4, motor.CamPos_MainGame_Pack5 };
 		for (int i = 1; i <= 5; i++)
 		{
 			if (PlayerPrefs.HasKey("W_MainGame_Level" + i + "_20") && !PlayerPrefs.HasKey("AU_MainGame_" + i))
 			{
 				PlayerPrefs.SetInt("AU_MainGame_" + i,1);
+				PlayerPrefs.SetInt("U_MainGame_" + (i + 1),1);
+				PlayerPrefs.SetInt("W_MainGame_" + i, packs[i - 1].Keys.All(k => PlayerPrefs.GetInt("W_" + k) == 3) ? 2 : 1);
 				animationList.Add("AU_MainGame_" + i);
 			}
 		}

@@ -202,6 +202,7 @@ namespace UnityEngine
             parentValue?.children.Remove(this);
             parentValue = p;
             p?.children.Add(this);
+            if (p && p.gameObject.isPrefab) Engine.MakePrefab(gameObject);
             if (worldPositionStays)
             {
                 position = pos; rotation = rot;
