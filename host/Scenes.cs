@@ -20,6 +20,7 @@ namespace Host
             ["EditorMenu"] = EditorScenes.Menu,
             ["LevelEditor"] = EditorScenes.Editor,
             ["WorldSelect"] = WorldSelectScene.Build,
+            ["LevelSelect"] = LevelSelectScene.Build,
         };
 
         public static void Build(string name)

@@ -186,8 +186,8 @@ namespace Tests
                 Assert.Contains("sound: Game_Exit", p.Run("click <ButtonCollide1>", "wait 0.3"));
                 Assert.True(Lord.ambCtrl.runOff && Lord.ambCtrl2.runOff);
                 Assert.True(ambience.volume < volume || volume == 0);
-                Assert.Contains("scene: " + scene, p.Run("wait 1.5"));
                 Assert.Equal(1, PlayerPrefs.GetInt("NoCutscene"));
+                Assert.Contains("scene: " + scene, p.Run("wait 1.5"));
             }
         }
 
