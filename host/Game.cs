@@ -163,11 +163,11 @@ namespace Host
             Touches();
         }
 
-        // Two fingers about the screen centre, closing (in) or opening (out) over half a second.
+        // Two fingers about the screen centre, closing (in) or opening (out) quickly, over five frames.
         void Pinch(bool inward)
         {
             var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            float near = 50, far = 300, n = 30;
+            float near = 50, far = 300, n = 5;
             float prev = inward ? far : near;
             Touches(T(0, c - new Vector2(prev, 0), Vector2.zero, TouchPhase.Began), T(1, c + new Vector2(prev, 0), Vector2.zero, TouchPhase.Began));
             for (int i = 1; i <= n; i++)

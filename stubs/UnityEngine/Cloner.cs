@@ -56,7 +56,7 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f, bool engine) =>
-            !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral
+            !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && !f.IsLiteral
             && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField)))
             && !typeof(Delegate).IsAssignableFrom(f.FieldType);
 

@@ -161,7 +161,7 @@ namespace UnityEngine
             double r = Math.Round(d);
             if (Math.Abs(d - r) < 1e-3) d = r;
             d %= 360; if (d < 0) d += 360;
-            return (float)d;
+            return (float)d + 0f;
         }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
