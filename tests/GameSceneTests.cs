@@ -8,7 +8,7 @@ namespace Tests
     public class GameSceneTests
     {
         // A level as the menus leave it; an editor level's tiles are written to persistent/LevelKeys first.
-        static Play Level(string load, string type = "MainGame", string platform = "windows", string tiles = null, Action prefs = null) =>
+        internal static Play Level(string load, string type = "MainGame", string platform = "windows", string tiles = null, Action prefs = null) =>
             new Play("GameScene", platform, p =>
             {
                 PlayerPrefs.SetString("LevelType", type); PlayerPrefs.SetString("LevelLoad", load);
@@ -25,11 +25,11 @@ namespace Tests
         // Goal, goal, path, goal up the y axis, with a gold tile beside the second goal.
         const string Editor = "0,0,1_0,0_0\n0,1,1_0,0_0\n0,2,2_0,0_0\n0,3,1_0,0_0\n1,1,3_0,0_0\n";
 
-        static Timelord Lord => Play.Find("[GAME]").GetComponent<Timelord>();
-        static T Get<T>(string name) => Play.Find(name).GetComponent<T>();
-        static string Text(string name) => Get<TextMesh>(name).text;
-        static Transform Tile(float x, float y) => Lord.TilesUpdate[new Vector2(x, y)].transform;
-        static bool Shown(string name) => Play.Find(name) != null;
+        internal static Timelord Lord => Play.Find("[GAME]").GetComponent<Timelord>();
+        internal static T Get<T>(string name) => Play.Find(name).GetComponent<T>();
+        internal static string Text(string name) => Get<TextMesh>(name).text;
+        internal static Transform Tile(float x, float y) => Lord.TilesUpdate[new Vector2(x, y)].transform;
+        internal static bool Shown(string name) => Play.Find(name) != null;
         static readonly string[] Up2 = { "wait 0.2", "key UpArrow", "wait 0.4", "key UpArrow", "wait 1.5" };
 
         [Fact]

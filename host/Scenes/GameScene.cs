@@ -35,6 +35,7 @@ namespace Host
             init.sourcePrefab = sounder.sourcePrefab;
             init.controls = controls;
             init.sounder = sounder;
+            Engine.Resources["DecorWorlds/MainGame_Tut1_1"] = Decor();
 
             loading.cam = gui.transform;
             loading.Loader = loader;

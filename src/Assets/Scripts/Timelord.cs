@@ -211,7 +211,7 @@ public class Timelord : MonoBehaviour
                     else
                         chosen = NextControl.Movement;
 
-                    if (TilesUpdate[check].GetComponent<TileMotor_8>().redState == 0 && !redMode)
+                    if (TilesUpdate[check].GetComponent<TileMotor_8>().redState == 0 && !TilesUpdate[pos].redState)
                         chosen = NextControl.Death_RedWhite;
                 break;
             }
