@@ -31,7 +31,7 @@ namespace UnityEngine
 
         static GameObject CopyObject(GameObject src, Dictionary<object, object> map)
         {
-            var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name) { tag = src.tag };
             g.activeSelfValue = src.activeSelfValue;
             map[src] = g;
             map[src.transform] = g.transform;

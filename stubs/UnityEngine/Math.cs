@@ -13,7 +13,6 @@ namespace UnityEngine
         public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
         public float magnitude => Mathf.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -35,15 +34,11 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 back => new Vector3(0, 0, -1);
         public float this[int i]
         {
             get => i == 0 ? x : i == 1 ? y : z;
@@ -52,16 +47,10 @@ namespace UnityEngine
         public float magnitude => Mathf.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
-        {
-            Vector3 v = b - a; float m = v.magnitude;
-            return m <= d || m == 0 ? b : a + v / m * d;
-        }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -191,8 +180,6 @@ namespace UnityEngine
             return m < 1e-9f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
         static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             float d = Dot(a, b);
@@ -225,12 +212,9 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color cyan => new Color(0, 1, 1, 1);
         public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color gray => grey;
-        public static Color clear => new Color(0, 0, 0, 0);
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -276,23 +260,17 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         // + 0f makes a rounded -0 a 0: Unity's runtime prints -0 as "0", and the editor writes rounded coordinates as text.
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven) + 0f;
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
@@ -304,7 +282,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
         public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
-        public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1920929E-07f * 8f);
         public static float MoveTowards(float a, float b, float d) => Abs(b - a) <= d ? b : a + Sign(b - a) * d;
 
         // Smooth value noise in [0, 1]: the same point gives the same value.
@@ -328,7 +305,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(0);
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
     }

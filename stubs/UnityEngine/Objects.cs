@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
     public class Object
     {
@@ -32,7 +29,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -60,7 +56,6 @@ namespace UnityEngine
         [NonSerialized] Transform transformValue;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -87,8 +82,6 @@ namespace UnityEngine
             if (was && !activeInHierarchy) Engine.StopCoroutinesUnder(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
@@ -103,11 +96,6 @@ namespace UnityEngine
         {
             foreach (var c in components) if (c is T t && !c.destroyed) return t;
             return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
         public T[] GetComponents<T>()
         {
@@ -138,17 +126,6 @@ namespace UnityEngine
             foreach (var g in Engine.Objects) if (g && !g.isPrefab && g.name == name && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var g in Engine.Objects) if (g && !g.isPrefab && g.tag == tag && g.activeInHierarchy) return g;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var g in Engine.Objects) if (g && !g.isPrefab && g.tag == tag && g.activeInHierarchy) list.Add(g);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -158,10 +135,7 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
@@ -170,7 +144,6 @@ namespace UnityEngine
     {
         [SerializeField] internal bool enabledValue = true;
         public bool enabled { get => enabledValue; set => enabledValue = value; }
-        public bool isActiveAndEnabled => enabledValue && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -181,7 +154,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutine(this, null);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -242,8 +214,6 @@ namespace UnityEngine
             q = Quaternion.Inverse(localRotation) * (q - localPosition);
             return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Vector3 position
         {
@@ -257,20 +227,8 @@ namespace UnityEngine
         }
         public Vector3 lossyScale => parentValue ? Vector3.Scale(parentValue.lossyScale, localScale) : localScale;
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-
-        public void Translate(Vector3 v) => position += rotation * v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 target)
-        {
-            Vector3 d = target - position;
-            if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, Vector3.up);
-        }
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
         Vector3[] verts = new Vector3[0];
         public Mesh(params Vector3[] vertices) { verts = (Vector3[])vertices.Clone(); }
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
-        public int vertexCount => verts.Length;
     }
 
     public class MeshFilter : Component
@@ -77,7 +76,7 @@ namespace UnityEngine
     {
         public bool enableEmission = true;
         public Color startColor = Color.white;
-        public float startSize = 1f, startSpeed = 1f, startLifetime = 1f;
+        public float startSpeed = 1f, startLifetime = 1f;
         public int emitted;
         public void Emit(int count) => emitted += count;
     }
