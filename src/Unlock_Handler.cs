@@ -117,7 +117,7 @@ public class Unlock_Handler : MonoBehaviour {
 		HideChildren ();
 		baseParent.localScale = Vector3.zero;
 
-		if (change == "Credits_v1")
+		if (change.StartsWith("Credits_v"))
 		{
 			Credits1.active = true;
 		}

@@ -151,6 +151,7 @@ namespace Tests
             string opened = p.Run("wait 1.1");
             Assert.Contains("sound: Unlock_Open", opened);
             Assert.True(Active("UnlockCam(Clone)/UnlockBase"));
+            Assert.True(Active("UnlockCam(Clone)/UnlockBase/Credits1"));
             Assert.False(PlayerPrefs.HasKey("CreditsDone"));
             Assert.DoesNotContain("Unlock_Close", p.Run("wait 3.8"));
             Assert.Contains("sound: Unlock_Close", p.Run("wait 0.2"));
