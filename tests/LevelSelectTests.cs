@@ -116,6 +116,11 @@ namespace Tests
             Assert.Equal("Funky", PlayerPrefs.GetString("Mod_ThemePack"));
             p.Run("wait 1");
             Assert.Equal("GameScene", p.Scene);
+
+            // Level2_8 shares its camera stop with Level2_6 and Level2_7.
+            using var stacked = Open(prefs: new (string, object)[] { ("WorldLoad", 2), ("SpeedRun", 1), ("LevelLoad", "Level2_7"), ("W_MainGame_Level2_7", 1) });
+            stacked.Run("wait 1", "click Level8", "wait 0.3");
+            Assert.Equal("Level2_8", PlayerPrefs.GetString("LevelLoad"));
         }
 
         [Fact]

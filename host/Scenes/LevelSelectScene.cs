@@ -71,7 +71,11 @@ namespace Host
                 if (stops.TryGetValue("MainGame_" + v[0], out var stop))
                 {
                     var part = v[0].Split('_');
-                    var icon = Obj(Regex.Replace(part[0], "[0-9]", "").Replace("Bas", "Basic") + part[1], pack, stop.x, pack.transform.childCount % 2 == 0 ? 40 : -40, 10);
+                    float x = stop.x, y = pack.transform.childCount % 2 == 0 ? 40 : -40;
+                    // Levels that share a camera stop would lie on one another: each takes the next free spot along its row.
+                    foreach (Transform other in pack.transform)
+                        if (other.localPosition.y == y && Mathf.Abs(other.localPosition.x - x) < 50) x = other.localPosition.x + 50;
+                    var icon = Obj(Regex.Replace(part[0], "[0-9]", "").Replace("Bas", "Basic") + part[1], pack, x, y, 10);
                     var progress = Quad("Progress", icon).gameObject.Tagged("LevelSelect");
                     progress.Box2D(40, 40);
                     progress.Add<LevelSelect_Level>(l => { l.level = v[0]; l.lastLevel = last; l.mode = "MainGame"; });
