@@ -18,7 +18,11 @@ public class WorldSelect_Init : MonoBehaviour {
 	{
 		{"MainGame_1",new Color(0.73f, .184f,.898f)},
 		{"MainGame_2",new Color(0.79f, .42f, .24f)},
-		{"MainGame_3",new Color(0.12f, .5f, 1f)}
+		{"MainGame_3",new Color(0.12f, .5f, 1f)},
+		{"MainGame_4",new Color(0.79f, .42f, .24f)},
+		{"MainGame_5",new Color(0.79f, .42f, .24f)},
+		{"MainGame_6",new Color(0.79f, .42f, .24f)},
+		{"Seasonal_1",new Color(0f, .706f, .267f)}
 	};
 
 	void Start () {

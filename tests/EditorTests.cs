@@ -111,6 +111,12 @@ namespace Tests
             var tools = Ed<Editor_ToolSelect>();
             p.Run("key Alpha4", "key X", "click <Control_Plus>", "click <Control_Plus>", "click <Control_Minus>", "key Z");
             Assert.Equal(("3", 3), (Number, tools.tool_ID));
+            foreach (var (control, id) in new[] { ("<Control_Plus>", 4), ("<Control_Minus>", 3) }) // held a few frames: one step
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(Play.Find(control).transform.position);
+                p.Run($"drag {at.x:F0} {at.y:F0} {at.x:F0} {at.y:F0} 0.2");
+                Assert.Equal(id, tools.tool_ID);
+            }
             p.Run("gui -5");
             Assert.Equal(1, tools.tool_ID);
             p.Run("gui +5", "gui +1", "gui -1");
@@ -147,6 +153,9 @@ namespace Tests
             p.Run("wait 1");
             Assert.Equal(Vector3.zero, handle.localPosition);
             Assert.Equal(z, cam.position.z, 0);
+            float x = cam.position.x;
+            p.Run("hold LeftArrow 0.5");
+            Assert.Equal(x - 30, cam.position.x, 0);
         }
 
         [Fact]

@@ -236,8 +236,8 @@ namespace Tests
             }
             using (var p = Level("Credits"))
             {
-                p.Run("wait 0.3", "key N");
-                Assert.Contains("scene: MainMenu", p.Run("wait 1.5"));
+                p.Run(Up2); p.Run(Up2);
+                Assert.Contains("scene: MainMenu", p.Run("key UpArrow", "wait 1.5", "key Space", "wait 1.5"));
                 Assert.Contains("sound: Unlock_Open", p.Run("wait 1.5")); // the menu's credits reveal, after CreditsDone
             }
         }
@@ -273,13 +273,13 @@ namespace Tests
         }
 
         [Fact]
-        public void NWinsTheLevelAtOnceAndTheDebugPanelStaysHidden()
+        public void NAndTheDebugPanelStayOffInTheReleaseBuild()
         {
             using var p = Level("Level1_1");
             Assert.DoesNotContain("button:", p.Run("wait 0.3", "gui"));
-            Assert.Contains("scene: GameScene", p.Run("key N", "wait 1.5"));
-            Assert.Equal(3, PlayerPrefs.GetInt("W_MainGame_Level1_1"));
-            Assert.Equal("Level1_2", PlayerPrefs.GetString("LevelLoad"));
+            Assert.DoesNotContain("scene:", p.Run("key N", "wait 1.5"));
+            Assert.False(PlayerPrefs.HasKey("W_MainGame_Level1_1"));
+            Assert.Equal("Level1_1", PlayerPrefs.GetString("LevelLoad"));
         }
 
         [Fact]

@@ -73,13 +73,21 @@ namespace Tests
         }
 
         [Fact]
-        public void CreditsLoadsTheCreditsLevel()
+        public void CreditsLoadsTheCreditsLevelAndContinueThenResumesTheSavedOne()
         {
-            using var p = new Play("MainMenu");
-            p.Run("click Button_Credits", "wait 1.5");
-            Assert.Equal("GameScene", p.Scene);
-            Assert.Equal("MainGame", PlayerPrefs.GetString("LevelType"));
-            Assert.Equal("Credits", PlayerPrefs.GetString("LevelLoad"));
+            foreach (var saved in new[] { "Level2_5", null })
+            {
+                using var p = new Play("MainMenu", prefs: _ => { if (saved != null) PlayerPrefs.SetString("LevelLoad", saved); });
+                p.Run("click Button_Credits", "wait 1.5");
+                Assert.Equal("GameScene", p.Scene);
+                Assert.Equal("MainGame", PlayerPrefs.GetString("LevelType"));
+                Assert.Equal("Credits", PlayerPrefs.GetString("LevelLoad"));
+                p.Run("wait 0.5", "key Escape", "wait 0.5", "click <ButtonCollide1>", "wait 1.5");
+                Assert.Equal("MainMenu", p.Scene);
+                p.Run("click Button_Continue", "wait 1.5");
+                Assert.Equal("GameScene", p.Scene);
+                Assert.Equal(saved ?? "Tut1_1", PlayerPrefs.GetString("LevelLoad"));
+            }
         }
 
         [Fact]

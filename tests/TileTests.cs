@@ -268,6 +268,10 @@ namespace Tests
             {
                 PlayerPrefs.SetInt("RandomMod", 1); PlayerPrefs.SetInt("U_Mod_Funky", 1); PlayerPrefs.SetInt("U_Mod_Robotic", 1);
             });
+            var random = Play.Find("[GAME]").GetComponent<RandomMod>(); // the last mod of the list is picked too
+            PlayerPrefs.SetInt("U_Mod_RainbowTrail", 1);
+            Assert.Contains("RainbowTrail", Enumerable.Range(0, 20).Select(_ => { random.RunRandom(); return random.mod; }));
+            PlayerPrefs.DeleteKey("U_Mod_RainbowTrail");
             p.Run("wait 0.3", "key R", "wait 1.5");
             Assert.Contains(PlayerPrefs.GetString("Mod_ThemePack"), new[] { "Funky", "Robotic" });
             Go(p, "WW");

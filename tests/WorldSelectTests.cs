@@ -72,8 +72,9 @@ namespace Tests
             var soon = Engine.Objects.Where(g => g.name == "ComingSoon(Clone)").Select(g => g.transform.position).ToArray();
             Assert.Equal(new[] { new Vector3(450, 0, 0), new Vector3(600, 0, 0), new Vector3(750, 0, 0), new Vector3(0, -350, 0) }, soon);
 
-            using var q = Open();
+            using var q = Open(() => PlayerPrefs.SetString("PackMenuLoad", "MainGame_4")); // back from a world this build lacks
             q.Run("wait 0.1");
+            Assert.Equal(490f, Camera.main.transform.position.x);
             Assert.Equal(new[] { 150f, 300f }, Engine.Objects.Where(g => g.name == "Locked(Clone)").Select(g => g.transform.position.x));
         }
 

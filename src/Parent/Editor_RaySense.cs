@@ -44,16 +44,16 @@ public class Editor_RaySense : MonoBehaviour {
 				rayState = false;
 			}
 			
-			if(Input.GetKey(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow)) {
+			if(Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow)) {
 				cameraMotor.InputKey(0,1); }
-			if(Input.GetKey(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow)) {
+			if(Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow)) {
 				cameraMotor.InputKey(-1,0); }
-			if(Input.GetKey(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow)) {
+			if(Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow)) {
 				cameraMotor.InputKey(0,-1); }
-			if(Input.GetKey(KeyCode.D) || Input.GetKeyDown(KeyCode.RightArrow)) {
+			if(Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow)) {
 				cameraMotor.InputKey(1,0); }
 			if(Input.GetKeyUp(KeyCode.W) || Input.GetKeyUp(KeyCode.D) || Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.S)
-			  || Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.RightArrow)) {
+			  || Input.GetKeyUp(KeyCode.UpArrow) || Input.GetKeyUp(KeyCode.DownArrow) || Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.RightArrow)) {
 				cameraMotor.Stop();
 			}
 			
@@ -145,8 +145,8 @@ public class Editor_RaySense : MonoBehaviour {
 					lastObj = hitObj.name;
 				}
 				
-				if((hitObj.name == "<Control_Plus>" && selectOther)||(selectName == "<Control_Plus>")||
-				   (hitObj.name == "<Control_Minus>" && selectOther)||(selectName == "<Control_Minus>")) {
+				if((hitObj.name == "<Control_Plus>" && selectOther)||
+				   (hitObj.name == "<Control_Minus>" && selectOther)) {
 					selectOther = false;
 					selectName = hitObj.name;
 					

@@ -117,7 +117,7 @@ public class TileMotor_4 : MonoBehaviour {
         detailObjFilter = myNewTimer.GetComponent<BlockerProperties>().detailFilter;
         detailRenderer = myNewTimer.GetComponent<BlockerProperties>().detailRenderer;
 
-        if (platformPos.transform.rotation.eulerAngles.y == 90)
+        if (Mathf.Round(platformPos.transform.rotation.eulerAngles.y) == 90)
         {
             myNewTimer.transform.localRotation = Quaternion.Euler(0, 90, 0);
             detailRenderer.material.mainTexture = lord.texAssign.Block_Decor_90;

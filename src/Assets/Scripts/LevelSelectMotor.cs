@@ -47,6 +47,9 @@ public class LevelSelectMotor : MonoBehaviour {
         { LoadWorld.MainGame_Pack1, new Color(0.46f,0.133f,0.573f)  },
         { LoadWorld.MainGame_Pack2, new Color(0.38f,0.09f,0.04f)    },
         { LoadWorld.MainGame_Pack3, new Color(0f,0.071f,0.78f)      },
+        { LoadWorld.MainGame_Pack4, new Color(0.38f,0.09f,0.04f)    },
+        { LoadWorld.MainGame_Pack5, new Color(0.38f,0.09f,0.04f)    },
+        { LoadWorld.MainGame_Pack6, new Color(0.38f,0.09f,0.04f)    },
         { LoadWorld.Seasonal_Christmas2016,new Color(0f,0.706f,0.267f)    }
     };
 
@@ -352,12 +355,11 @@ public class LevelSelectMotor : MonoBehaviour {
         }
 
         allow1 = true;
+        allow2 = true;
 
         // If Speedrun
         if(speedRun || noCutScene)
         {
-            allow2 = true;
-
             // Check where to stop
             if (endScene) { camObj.transform.position = new Vector3(camEnd, camObj.transform.position.y, camObj.transform.position.z); }
             else { camObj.transform.position = new Vector3(camStart, camObj.transform.position.y, camObj.transform.position.z); }

@@ -127,6 +127,6 @@ public class SoundLink : MonoBehaviour {
 			}
 		}
 		
-		return new IDData();
+		return new IDData() { pitchRange = new Vector2(1, 1), volume = 1 };
 	}
 }

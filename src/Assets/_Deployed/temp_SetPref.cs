@@ -25,7 +25,7 @@ public class temp_SetPref : MonoBehaviour {
 	void Update () {
 		
 		// If n is pressed, signal Win. //
-		if(Input.GetKeyDown(KeyCode.N)){
+		if(Input.GetKeyDown(KeyCode.N) && PlayerPrefs.GetString ("V_Deploy") == "Debug"){
 			WinThis();
 		}
 

@@ -491,7 +491,7 @@ if(loaded)
 		detailObjFilter = obj.GetComponent<BlockerProperties>().detailFilter;
 		detailRenderer = obj.GetComponent<BlockerProperties>().detailRenderer;
 		
-		if(platformPos.transform.rotation.eulerAngles.y == 90f)
+		if(Mathf.Round(platformPos.transform.rotation.eulerAngles.y) == 90f)
 		{
 			obj.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
 			detailRenderer.material.mainTexture = lord.texAssign.Block_Decor_90;

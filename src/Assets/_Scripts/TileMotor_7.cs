@@ -167,7 +167,7 @@ public class TileMotor_7 : MonoBehaviour {
 		detailObjFilter = obj.GetComponent<BlockerProperties>().detailFilter;
 		detailRenderer = obj.GetComponent<BlockerProperties>().detailRenderer;
 		
-		if(platformPos.transform.rotation.eulerAngles.y == 90f)
+		if(Mathf.Round(platformPos.transform.rotation.eulerAngles.y) == 90f)
 		{
 			obj.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
 			detailRenderer.material.mainTexture = lord.texAssign.Block_Decor_90;

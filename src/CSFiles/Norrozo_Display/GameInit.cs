@@ -25,7 +25,10 @@ public class GameInit : MonoBehaviour {
 		{"MainGame_Tut4",new Color(0.663f,0.874f,1f)},{"MainGame_Tut5",new Color(0.663f,0.874f,1f)},{"MainGame_Tut6",new Color(0.663f,0.874f,1f)},
 
 		//STAGE LIGHTS
-		{"MainGame_1",new Color(1f,0f,1f)},{"MainGame_2",new Color(1f,0.212f,0f)},{"MainGame_3",new Color(0f,0.874f,1f)},{"MainGame_4",new Color(1f,0.2f,0f)},{"MainGame_5",new Color(1f,0.2f,0f)},{"MainGame_6",new Color(1f,0.2f,0f)}
+		{"MainGame_1",new Color(1f,0f,1f)},{"MainGame_2",new Color(1f,0.212f,0f)},{"MainGame_3",new Color(0f,0.874f,1f)},{"MainGame_4",new Color(1f,0.2f,0f)},{"MainGame_5",new Color(1f,0.2f,0f)},{"MainGame_6",new Color(1f,0.2f,0f)},
+
+		//SEASONAL
+		{"Seasonal_1",new Color(0f,0.706f,0.267f)}
 	};
 
 	public SoundGen sounder;

@@ -82,6 +82,7 @@ public class LevelSelectInit : MonoBehaviour {
 		
 		if(PlayerPrefs.GetString("LevelType") == "Seasonal")
 		{
+			loadWorld = LevelSelectMotor.LoadWorld.Seasonal_Christmas2016;
 			gameType = LevelSelectMotor.GameType.Seasonal;
 		}
 	}

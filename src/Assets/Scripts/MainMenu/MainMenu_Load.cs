@@ -18,6 +18,12 @@ public class MainMenu_Load : MonoBehaviour
 
 	void Awake()
 	{
+		if (PlayerPrefs.HasKey("ContinueLoad"))
+		{
+			PlayerPrefs.SetString("LevelLoad", PlayerPrefs.GetString("ContinueLoad"));
+			if (PlayerPrefs.GetString("ContinueLoad") == "") { PlayerPrefs.DeleteKey("LevelLoad"); }
+			PlayerPrefs.DeleteKey("ContinueLoad");
+		}
 		GameObject new_loader = Instantiate(Loader, new Vector3(0,0,0), Quaternion.identity);
 		new_loader.transform.SetParent(cam);
 		new_loader.transform.localPosition = Vector3.zero;
@@ -70,6 +76,7 @@ public class MainMenu_Load : MonoBehaviour
 			loader_motor.UseBehind = true;
 			loader_motor.BehindCol = Color.white;
 			PlayerPrefs.SetString("LevelType", "MainGame");
+			PlayerPrefs.SetString("ContinueLoad", PlayerPrefs.GetString("LevelLoad"));
 			PlayerPrefs.SetString("LevelLoad", "Credits");
 
 		}

@@ -265,7 +265,7 @@ public class TileMotor_12 : MonoBehaviour {
 		detailObjFilter = currentBlockObj.GetComponent<BlockerProperties>().detailFilter;
 		detailRenderer = currentBlockObj.GetComponent<BlockerProperties>().detailRenderer;
 
-		if (platformPos.transform.rotation.eulerAngles.y == 90) {
+		if (Mathf.Round(platformPos.transform.rotation.eulerAngles.y) == 90) {
 			currentBlockObj.transform.localRotation = Quaternion.Euler(0, 90, 0);
 			detailRenderer.material.mainTexture = lord.texAssign.Block_Decor_90;
 		}

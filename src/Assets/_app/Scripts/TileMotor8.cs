@@ -189,7 +189,7 @@ public class TileMotor_8 : MonoBehaviour
 		detailObj = thisBlock.GetComponent<BlockerProperties>().detailPos.gameObject;
 		detailObjFilter = thisBlock.GetComponent<BlockerProperties>().detailFilter;
 		detailRenderer = thisBlock.GetComponent<BlockerProperties>().detailRenderer;
-		if (platformPos.transform.rotation.eulerAngles.y == 90f){
+		if (Mathf.Round(platformPos.transform.rotation.eulerAngles.y) == 90f){
 			thisBlock.transform.localRotation = Quaternion.Euler(0f,90f,0f);
 			detailRenderer.material.mainTexture = lord.texAssign.Block_Decor_90;
 		} else {

@@ -22,7 +22,7 @@ public class RandomMod : MonoBehaviour
         while (!ok && b < 100)
         {
             b++;
-            int a = Random.Range(0, modList.Length - 1);
+            int a = Random.Range(0, modList.Length);
             if (PlayerPrefs.HasKey(modList[a]))
             {
                 mod = modList[a].Split("_"[0])[2];
