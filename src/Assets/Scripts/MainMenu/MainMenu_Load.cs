@@ -20,8 +20,8 @@ public class MainMenu_Load : MonoBehaviour
 	{
 		if (PlayerPrefs.HasKey("ContinueLoad"))
 		{
-			PlayerPrefs.SetString("LevelLoad", PlayerPrefs.GetString("ContinueLoad"));
 			if (PlayerPrefs.GetString("ContinueLoad") == "") { PlayerPrefs.DeleteKey("LevelLoad"); }
+			else { PlayerPrefs.SetString("LevelLoad", PlayerPrefs.GetString("ContinueLoad")); }
 			PlayerPrefs.DeleteKey("ContinueLoad");
 		}
 		GameObject new_loader = Instantiate(Loader, new Vector3(0,0,0), Quaternion.identity);
