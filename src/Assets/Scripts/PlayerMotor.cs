@@ -537,10 +537,10 @@ public class PlayerMotor : MonoBehaviour
                 Vector2 touchZeroLastPos = touchZero.position - touchZero.deltaPosition;
                 Vector2 touchOneLastPos = touchOne.position - touchOne.deltaPosition;
                 float lastMag = (touchZeroLastPos - touchOneLastPos).magnitude;
-                float cmp = (touchZero.position - touchOne.position).magnitude;
-                float fltDiff = lastMag - cmp;
+                float currentMag = (touchZero.position - touchOne.position).magnitude;
+                float magDiff = lastMag - currentMag;
 
-                if (fltDiff > 60 && !viewState || fltDiff < -60 && viewState)
+                if (magDiff > 60 && !viewState || magDiff < -60 && viewState)
                 {
                     StartCoroutine(ToggleWorld());
                     StartCoroutine(SwitchDelay(1));

@@ -110,21 +110,21 @@ public void SetProperties() { //Additional stuff like rotation and colour are ma
 	}
 	
 	if(type == 3) {
-		GameObject clonePlr = Instantiate(baseObj.gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity); //New copy to show the spin
-		clonePlr.name = "Underlay_Gold";
-		clonePlr.transform.parent = transform;
-		clonePlr.transform.localPosition = new Vector3(0f, -0.3f, 0f);
-		clonePlr.transform.localScale /= 1.5f;
-		clonePlr.GetComponent<MeshRenderer>().material.mainTexture = texList.FlatPlatform;
-		clonePlr.GetComponent<MeshRenderer>().material.color = colourGold;
+		GameObject underlay = Instantiate(baseObj.gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity); //New copy to show the spin
+		underlay.name = "Underlay_Gold";
+		underlay.transform.parent = transform;
+		underlay.transform.localPosition = new Vector3(0f, -0.3f, 0f);
+		underlay.transform.localScale /= 1.5f;
+		underlay.GetComponent<MeshRenderer>().material.mainTexture = texList.FlatPlatform;
+		underlay.GetComponent<MeshRenderer>().material.color = colourGold;
 		if(Mathf.Abs(coords[0])%2 == Mathf.Abs(coords[1])%2) { //Alternate colours per line visually
 			baseObj.rotation = Quaternion.Euler(90, 90, 0);
-			clonePlr.transform.rotation = Quaternion.Euler(90, 90, 0);
+			underlay.transform.rotation = Quaternion.Euler(90, 90, 0);
 		}
 		else {
-			clonePlr.transform.rotation = Quaternion.Euler(90, 0, 0);
+			underlay.transform.rotation = Quaternion.Euler(90, 0, 0);
 		}
-		storage = clonePlr;
+		storage = underlay;
 	}
 	
 	if(type == 4) {
@@ -220,14 +220,14 @@ public void SetProperties() { //Additional stuff like rotation and colour are ma
 	}
 	
 	if(type == 7) {
-		GameObject clonePlr = Instantiate(baseObj.gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity);
-		clonePlr.name = "Underlay_Breaker";
-		clonePlr.transform.parent = transform;
-		clonePlr.transform.localPosition = new Vector3(0f, -1f, 0f);
-		clonePlr.transform.localScale *= 0.3f;
-		clonePlr.GetComponent<MeshRenderer>().material.mainTexture = texList.FlatPlatform;
-		clonePlr.transform.rotation = Quaternion.Euler(90, 0, 0);
-		storage = clonePlr;
+		GameObject underlay = Instantiate(baseObj.gameObject, new Vector3(0f, 0f, 0f), Quaternion.identity);
+		underlay.name = "Underlay_Breaker";
+		underlay.transform.parent = transform;
+		underlay.transform.localPosition = new Vector3(0f, -1f, 0f);
+		underlay.transform.localScale *= 0.3f;
+		underlay.GetComponent<MeshRenderer>().material.mainTexture = texList.FlatPlatform;
+		underlay.transform.rotation = Quaternion.Euler(90, 0, 0);
+		storage = underlay;
 	}
 	
 	if(type == 8) {

@@ -27,13 +27,13 @@ public class GUIScalerControl : MonoBehaviour {
 		float screenWidth = changeScreen.x;
 		float screenHeight = changeScreen.y;
 		
-		float theOrg = screenWidth / screenHeight;
+		float aspect = screenWidth / screenHeight;
 		
-		BottomProgress.localScale = new Vector3(theOrg / .56114f, BottomProgress.localScale.y, BottomProgress.localScale.z);
-		Icon_Left.localPosition = new Vector3(-theOrg * scaleChange, Icon_Left.localPosition.y, Icon_Left.localPosition.z);
-		Icon_Right.localPosition = new Vector3(theOrg * scaleChange, Icon_Right.localPosition.y, Icon_Right.localPosition.z);
+		BottomProgress.localScale = new Vector3(aspect / .56114f, BottomProgress.localScale.y, BottomProgress.localScale.z);
+		Icon_Left.localPosition = new Vector3(-aspect * scaleChange, Icon_Left.localPosition.y, Icon_Left.localPosition.z);
+		Icon_Right.localPosition = new Vector3(aspect * scaleChange, Icon_Right.localPosition.y, Icon_Right.localPosition.z);
 		
-		Blocker_Left.localPosition = new Vector3(-theOrg * scaleChange, Blocker_Left.localPosition.y, Blocker_Left.localPosition.z);
-		Blocker_Right.localPosition = new Vector3(theOrg * scaleChange, Blocker_Right.localPosition.y, Blocker_Right.localPosition.z);
+		Blocker_Left.localPosition = new Vector3(-aspect * scaleChange, Blocker_Left.localPosition.y, Blocker_Left.localPosition.z);
+		Blocker_Right.localPosition = new Vector3(aspect * scaleChange, Blocker_Right.localPosition.y, Blocker_Right.localPosition.z);
 	}
 }

@@ -295,14 +295,14 @@ public class TileMotor_3 : MonoBehaviour {
 			scale = 0.1f;
 		}
 		
-		float merge;
+		float angle;
 		
 		for (int i = 0; i < 4; i++) {
 			currentHeight = ((coords[0] * 3 + coords[1] * 5 + i * 3 + 7 + (lordLevel * 2)) / 100) % 0.4f * 5 - 1;
-			merge = currentHeight*360;
+			angle = currentHeight*360;
 			
-			float newScaleX = scale * Mathf.Sin(merge * Mathf.Deg2Rad);
-			float newScaleZ = scale * Mathf.Cos(merge * Mathf.Deg2Rad);
+			float newScaleX = scale * Mathf.Sin(angle * Mathf.Deg2Rad);
+			float newScaleZ = scale * Mathf.Cos(angle * Mathf.Deg2Rad);
 			vert[i] = vert[i] + new Vector3(newScaleX, newScaleZ, 0);
 		}
 		

@@ -74,19 +74,19 @@ public class ProgressGUI : MonoBehaviour
     }
 
     // RUN TIME REFRESH
-    public void RefreshGoal(int goalA, int goalC, int goldA, int goldC)
+    public void RefreshGoal(int goalAmount, int goalCurrent, int goldAmount, int goldCurrent)
     {
-        goal = goalA;
-        gold = goldA;
-        if (goalL != goalC)
+        goal = goalAmount;
+        gold = goldAmount;
+        if (goalL != goalCurrent)
         {
-            goalL = goalC;
-            StartCoroutine(RefreshGoal(goalC));
+            goalL = goalCurrent;
+            StartCoroutine(RefreshGoal(goalCurrent));
         }
-        if (goldL != goldC)
+        if (goldL != goldCurrent)
         {
-            goldL = goldC;
-            RefreshGold(goldC);
+            goldL = goldCurrent;
+            RefreshGold(goldCurrent);
         }
     }
 
