@@ -14,6 +14,6 @@ public class AutoSpawn : MonoBehaviour {
 	/// Initialize this component.
 	/// </summary>
 	void Start () {
-		GameObject spawned = Instantiate(Obj, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		Instantiate(Obj, new Vector3(0,0,0), Quaternion.identity);
 	}
 }

@@ -673,7 +673,7 @@ public class Timelord : MonoBehaviour
                 break;
         }
 
-        GameObject trail = GameObject.Instantiate(Trail, new Vector3((float)xPos * scale, 0.8f, (float)yPos * scale), Quaternion.Euler(0, dirB, 0));
+        GameObject trail = GameObject.Instantiate(Trail, new Vector3(xPos * scale, 0.8f, yPos * scale), Quaternion.Euler(0, dirB, 0));
         trail.GetComponent<TrailInit>().lord = this;
         trail.GetComponent<TrailInit>().redMode = redMode;
         trail.GetComponent<TrailMotor>().lord = this;

@@ -189,7 +189,7 @@ public class TileMotor_7 : MonoBehaviour {
 			Vector3[] tempVertices = obj.GetComponent<BlockerProperties>().ghostBlockFilter.mesh.vertices;
 			for(int i = 0; i < 4; i++)
 			{
-				float temp = (float)((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
+				float temp = ((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
 				float angle = temp * 360f;
 				tempVertices[i] += new Vector3(offsetMoveValue * Mathf.Sin(angle * Mathf.Deg2Rad), offsetMoveValue * Mathf.Cos(angle * Mathf.Deg2Rad), 0);
 			}
@@ -206,7 +206,7 @@ public class TileMotor_7 : MonoBehaviour {
 			Vector3[] tempVertices = obj.GetComponent<BlockerProperties>().ghostBlockFilter.mesh.vertices;
 			for(int i = 0; i < 4; i++)
 			{
-				float temp = (float)((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
+				float temp = ((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
 				float angle = temp * 360f;
 				tempVertices[i] += new Vector3(offsetMoveValue * Mathf.Sin(angle * Mathf.Deg2Rad), offsetMoveValue * Mathf.Cos(angle * Mathf.Deg2Rad), 0);
 			}
@@ -223,7 +223,7 @@ public class TileMotor_7 : MonoBehaviour {
 			Vector3[] tempVertices = obj.GetComponent<BlockerProperties>().ghostBlockFilter.mesh.vertices;
 			for(int i = 0; i < 4; i++)
 			{
-				float temp = (float)((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
+				float temp = ((coords[0]*3+coords[1]*5+(i*3)+7+levelID*2)/100 % (0.4f))*5-1;
 				float angle = temp * 360f;
 				tempVertices[i] += new Vector3(offsetMoveValue * Mathf.Sin(angle * Mathf.Deg2Rad), offsetMoveValue * Mathf.Cos(angle * Mathf.Deg2Rad), 0);
 			}

@@ -308,8 +308,6 @@ public class GUIRaySense : MonoBehaviour {
 				while (!gotNextLevel){
 					string nextLevel = lord.order.GetValue(currentLevelID + 1);
 					
-					bool check = msg.newWin;
-
 					Debug.Log ("b2 " + nextLevel);
 					
 					if (nextLevel.Contains("NEXT")){

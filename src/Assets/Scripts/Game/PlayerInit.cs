@@ -22,9 +22,9 @@ public class PlayerInit : MonoBehaviour
 
 	public void Init()
 	{
-		DistortMap (playerBase.GetComponent<MeshFilter>() as MeshFilter);
-		DistortMap (playerTop.GetComponent<MeshFilter>() as MeshFilter);
-		DistortMap (playerTop2.GetComponent<MeshFilter>() as MeshFilter);
+		DistortMap (playerBase.GetComponent<MeshFilter>());
+		DistortMap (playerTop.GetComponent<MeshFilter>());
+		DistortMap (playerTop2.GetComponent<MeshFilter>());
 
 		SetProperties ();
 		AddCode ();

@@ -64,7 +64,7 @@ public class TileMotor_12 : MonoBehaviour {
 			killObjRenderer.material.color = killCurrentCol;
 		}
 		if (allow) {
-			if (state == 0 && lord.NewTiles[0] == coords) {
+			if (state == State.Nothing && lord.NewTiles[0] == coords) {
 				allow = false;
 				CreateBlock();
 			}

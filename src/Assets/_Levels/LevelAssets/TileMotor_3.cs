@@ -65,7 +65,7 @@ public class TileMotor_3 : MonoBehaviour {
 			killObjRenderer.material.color = killCurrentCol;
 		}
 		if (allow) {
-			if (state == 0 && lord.NewTiles[0] == coords) {
+			if (state == State.Nothing && lord.NewTiles[0] == coords) {
 				allow = false;
 				CreateBlock();
 			}
@@ -96,7 +96,7 @@ public class TileMotor_3 : MonoBehaviour {
 				}
 				
 				if (state == State.Ghost) {
-					if (lord.TileLife[coords][0] > 0 && lord.gameState == 0) {
+					if (lord.TileLife[coords][0] > 0 && lord.gameState == Timelord.GameState.Play) {
 						allow = false;
 						IncreaseKill();
 					}
@@ -202,7 +202,7 @@ public class TileMotor_3 : MonoBehaviour {
 			}
 		}
 		
-		if (mode == Mode.IncreaseKill && lord.gameState == 0) {
+		if (mode == Mode.IncreaseKill && lord.gameState == Timelord.GameState.Play) {
 			
 			float elapsedTime = 0f;
 			

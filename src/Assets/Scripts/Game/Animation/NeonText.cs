@@ -11,7 +11,7 @@ public class NeonText : MonoBehaviour
 
 	void Start ()
 	{
-		text = GetComponent<TextMesh>() as TextMesh;
+		text = GetComponent<TextMesh>();
 	}
 
 	void Update ()
